@@ -320,10 +320,10 @@ namespace SL9821
 				node = ele.SelectSingleNode("midi");
 				if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 					ele2 = (XmlElement)node;
-					useMidi.IsChecked = XmlParser.getAttributeBool(ele2, "use");
 					deviceid = XmlParser.getAttributeUInt(ele2, "deviceid", 0);
 					midiPort.SelectedIndex = XmlParser.getAttributeInt(ele2, "port",8);
 					midiInt.SelectedIndex  = XmlParser.getAttributeInt(ele2, "int",2);
+					useMidi.IsChecked = XmlParser.getAttributeBool(ele2, "use");
 					sMidiLevel.Value = XmlParser.getAttributeInt(ele2, "volume", 100);
 				}
 				node = ele.SelectSingleNode("keyboard");
@@ -616,8 +616,8 @@ namespace SL9821
 				// Pad buttons 0-31 share the key table as code|256, which keeps them apart from
 				// host key codes.
 				for (i=0; i<32; i++) {
-					b = NativeMethods.sl9821_getKeyAssign(i | 256, j);
-					if (b != NativeMethods.sl9821_getDefaultKeyAssign(i | 256, j)) {
+					b = NativeMethods.sl9821_getKeyAssign(i | 256, 0);
+					if (b != NativeMethods.sl9821_getDefaultKeyAssign(i | 256, 0)) {
 						ele2 = doc.CreateElement("assign");
 						ele2.SetAttribute("button", i.ToString());
 						ele2.SetAttribute("emu", b.ToString());
@@ -1647,6 +1647,18 @@ namespace SL9821
 				cbi.Tag     = i;
 				selFdd2Drive.Items.Add(cbi);
 			}
+			for (i=0; i<32; i++) {
+				ListBoxItem lbi = new ListBoxItem();
+				lbi.Content = "Button " + (i+1).ToString();
+				lbi.Tag     = i;
+				lbPadButton.Items.Add(lbi);
+			}
+			foreach (ListBoxItem key in lbEmuKey.Items) {
+				ListBoxItem lbi = new ListBoxItem();
+				lbi.Content = key.Content;
+				lbi.Tag     = key.Tag;
+				lbPadEvent.Items.Add(lbi);
+			}
 			if (selCdRomDrive.Items.Count>0)
 				selCdRomDrive.SelectedIndex = 0;
 			// Order matters. Settings, including the EEPROM words, must be loaded before syncDipSw
@@ -2098,7 +2110,7 @@ namespace SL9821
 		private void setCpuClock(int clock) {
 			// Clamped to 5-500. That is narrower than the 1-500 used while loading, so a saved 1-4
 			// ends up as 5.
-			clock = (clock < minCpuClock) ? minCpuClock : (clock > maxCpuClock) ? maxCpuClock : clock;
+			this.clock = clock = (clock < minCpuClock) ? minCpuClock : (clock > maxCpuClock) ? maxCpuClock : clock;
 			// The text only changes when it differs from Tag, the last parsed value, which avoids
 			// a redundant TextChanged.
 			if (clock!=(int)cpuClock.Tag)
