@@ -806,7 +806,7 @@ namespace SL9821
 			if (radioFdd1File.IsChecked==true) {
 				droppedFilePaths = e.Data.GetData(DataFormats.FileDrop, false) as string[];
 				// Dropping the image that is already mounted does nothing.
-				if (droppedFilePaths[0]!=(string)cFdd1.ToolTip) {
+				if ((droppedFilePaths!=null) && (droppedFilePaths[0]!=(string)cFdd1.ToolTip)) {
 					if (NativeMethods.sl9821_setFdd(0, 1, droppedFilePaths[0])) {
 						cFdd1.ToolTip = droppedFilePaths[0];
 						fdd1File.Text = droppedFilePaths[0];
@@ -826,7 +826,7 @@ namespace SL9821
 				droppedFilePaths = e.Data.GetData(DataFormats.FileDrop, false) as string[];
 				// Dragging the mounted image, as started in cFdd1_MouseDown, back over its own
 				// icon ejects it.
-				if (droppedFilePaths[0]==(string)cFdd1.ToolTip) {
+				if ((droppedFilePaths!=null) && (droppedFilePaths[0]==(string)cFdd1.ToolTip)) {
 					cFdd1.ToolTip = null;
 					NativeMethods.sl9821_setFdd(0, 1, null);
 				}
@@ -931,7 +931,7 @@ namespace SL9821
 			string[] droppedFilePaths;
 			if (radioFdd2File.IsChecked==true) {
 				droppedFilePaths = e.Data.GetData(DataFormats.FileDrop, false) as string[];
-				if (droppedFilePaths[0]!=(string)cFdd2.ToolTip) {
+				if ((droppedFilePaths!=null) && (droppedFilePaths[0]!=(string)cFdd2.ToolTip)) {
 					if (NativeMethods.sl9821_setFdd(1, 1, droppedFilePaths[0])) {
 						cFdd2.ToolTip = droppedFilePaths[0];
 						fdd2File.Text = droppedFilePaths[0];
@@ -949,7 +949,7 @@ namespace SL9821
 			string[] droppedFilePaths;
 			if (radioFdd2File.IsChecked==true) {
 				droppedFilePaths = e.Data.GetData(DataFormats.FileDrop, false) as string[];
-				if (droppedFilePaths[0]==(string)cFdd2.ToolTip) {
+				if ((droppedFilePaths!=null) && (droppedFilePaths[0]==(string)cFdd2.ToolTip)) {
 					cFdd2.ToolTip = null;
 					NativeMethods.sl9821_setFdd(1, 1, null);
 				}
@@ -1103,7 +1103,7 @@ namespace SL9821
 		private void cCdRom_Drop(object sender, DragEventArgs e) {// アイコンにファイルがドロップされた時の処理
 			string[] droppedFilePaths = e.Data.GetData(DataFormats.FileDrop,false) as string[];
 			// Only .iso files are accepted, in any letter case.
-			if (Path.GetExtension(droppedFilePaths[0]).ToUpper()==".ISO") {
+			if ((droppedFilePaths!=null) && (Path.GetExtension(droppedFilePaths[0]).ToUpper()==".ISO")) {
 				if (radioCdRomFile.IsChecked==true) {
 					if (droppedFilePaths[0]!=(string)cCdRom.ToolTip) {
 						if (NativeMethods.sl9821_setCdRom(1, droppedFilePaths[0])) {
@@ -1129,7 +1129,7 @@ namespace SL9821
 			string[] droppedFilePaths;
 			if (radioCdRomFile.IsChecked==true) {
 				droppedFilePaths = e.Data.GetData(DataFormats.FileDrop, false) as string[];
-				if (droppedFilePaths[0]==(string)cCdRom.ToolTip) {
+				if ((droppedFilePaths!=null) && (droppedFilePaths[0]==(string)cCdRom.ToolTip)) {
 					cCdRom.ToolTip = null;
 					NativeMethods.sl9821_setCdRom(1, null);
 					cdRomSize.Content = "No CD-ROM";
@@ -1684,9 +1684,9 @@ namespace SL9821
 				NativeMethods.sl9821_poweron(hInstance, bPower, -1);
 			}
 			bClosing = true;
-			// The slider range tells which value it currently shows: below 16 it is the base
-			// memory, otherwise the over-16 MB value.
-			if (memorySize.Value<16)
+			// The slider range tells which value it currently shows: 1-14 is the base memory,
+			// 15-511 the over-16 MB value.
+			if (memorySize.Value<15)
 				extMem = memorySize.Value;
 			else
 				extMemEx = memorySize.Value;
@@ -1935,8 +1935,8 @@ namespace SL9821
 					}
 					else {
 						updateLockImageVisibility( param );
-						ledCaps.Tag = !((param & 1)==0);
-						ledKana.Tag = !((param & 2)==0);
+						ledCaps.Tag = !((param & 2)==0);
+						ledKana.Tag = !((param & 1)==0);
 					}
 					break;
 				case 9: // JoyStick
@@ -2171,7 +2171,7 @@ namespace SL9821
 		}
 
 		private void useExpMem_Unchecked(object sender, RoutedEventArgs e) {
-			if (memorySize.Value>=16)
+			if (memorySize.Value>=15)
 				extMemEx = memorySize.Value;
 			updateMemorySetting();
 		}
