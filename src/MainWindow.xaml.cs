@@ -45,13 +45,13 @@ namespace SL9821
 
 		int clock;			// CPUクロック周波数(MHz) 5-500
 		int cputype = 0;	// CPUタイプ
-		ArrayList alist;	// カスタムファイルエクステンション
+		ArrayList customExtList;	// カスタムファイルエクステンション
 
 		/// <summary>
 		/// Set only when the settings file supplies a vendor or product ID, and decides whether
 		/// they are saved.
 		/// </summary>
-		bool cdid = false;	// カスタムCD-ROM ID
+		bool customCdId = false;	// カスタムCD-ROM ID
 		string customFdExt;	// カスタムFDファイルフィルタ
 		string customCdExt;	// カスタムCDファイルフィルタ
 
@@ -116,7 +116,7 @@ namespace SL9821
 			XmlNode node;
 			int i,j,sr=1,dsp=0;
 			byte b;
-			bool onhdd = false, onhdd2 = false, t = false, nv;
+			bool mount = false, autoResize = false, fit400 = false, nv;
 			string s=null;
 			IntPtr ptr;
 			uint deviceid=0;
@@ -143,7 +143,7 @@ namespace SL9821
 			extMem = 1;
 			extMemEx = 15;
 
-			cdid = false;
+			customCdId = false;
 
 			try {
 				// XML設定ファイル読み込み
@@ -193,8 +193,8 @@ namespace SL9821
 				if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 					ele2 = (XmlElement)node;
 					dsp = XmlParser.getAttributeInt(ele2, "scaling", 1);
-					t = XmlParser.getAttributeBool(ele2, "fit400");
-					onhdd2 = XmlParser.getAttributeBool(ele2, "autoResize");
+					fit400 = XmlParser.getAttributeBool(ele2, "fit400");
+					autoResize = XmlParser.getAttributeBool(ele2, "autoResize");
 				}
 				node = ele.SelectSingleNode("drive");
 				if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
@@ -206,9 +206,9 @@ namespace SL9821
 					i=0;
 					foreach (XmlNode node2 in ele2.SelectNodes("hdd")){
 						if (node2.GetType().Equals(typeof(XmlElement))){
-							onhdd = XmlParser.getAttributeBool((XmlElement)node2, "mount");
+							mount = XmlParser.getAttributeBool((XmlElement)node2, "mount");
 							hddPath1.Items.Add(node2.InnerText);
-							if (onhdd)
+							if (mount)
 								hddPath1.SelectedIndex = i;
 							i++;
 						}
@@ -216,9 +216,9 @@ namespace SL9821
 					i = 0;
 					foreach (XmlNode node2 in ele2.SelectNodes("hdd2")){
 						if (node2.GetType().Equals(typeof(XmlElement))){
-							onhdd = XmlParser.getAttributeBool((XmlElement)node2, "mount");
+							mount = XmlParser.getAttributeBool((XmlElement)node2, "mount");
 							hddPath2.Items.Add(node2.InnerText);
-							if (onhdd)
+							if (mount)
 								hddPath2.SelectedIndex = i;
 							i++;
 						}
@@ -226,14 +226,14 @@ namespace SL9821
 					node = ele2.SelectSingleNode("fdd1");
 					if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 						ele3 = (XmlElement)node;
-						onhdd = XmlParser.getAttributeBool(ele3, "mount");
+						mount = XmlParser.getAttributeBool(ele3, "mount");
 						// Setting IsChecked runs the radio's Checked handler at once. In drive
 						// mode that mounts the current drive index, and setting driveindex below
 						// remounts through SelectionChanged.
 						radioFdd1Drive.IsChecked = XmlParser.getAttributeBool(ele3, "assigndevice");
 						radioFdd1File.IsChecked = !(radioFdd1Drive.IsChecked==true);
 						fdd1File.Text = ele3.InnerText;
-						if (onhdd) {
+						if (mount) {
 							if ((radioFdd1File.IsChecked==true) && NativeMethods.sl9821_setFdd(0, 1, fdd1File.Text)) {
 								cFdd1.ToolTip = fdd1File.Text;
 							}
@@ -243,11 +243,11 @@ namespace SL9821
 					node = ele2.SelectSingleNode("fdd2");
 					if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 						ele3 = (XmlElement)node;
-						onhdd = XmlParser.getAttributeBool(ele3, "mount");
+						mount = XmlParser.getAttributeBool(ele3, "mount");
 						radioFdd2Drive.IsChecked = XmlParser.getAttributeBool(ele3, "assigndevice");
 						radioFdd2File.IsChecked = !(radioFdd2Drive.IsChecked==true);
 						fdd2File.Text = ele3.InnerText;
-						if (onhdd) {
+						if (mount) {
 							if ((radioFdd2File.IsChecked==true) && NativeMethods.sl9821_setFdd(1, 1, fdd2File.Text))
 								cFdd2.ToolTip = fdd2File.Text;
 						}
@@ -256,23 +256,23 @@ namespace SL9821
 					node = ele2.SelectSingleNode("cdrom");
 					if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 						ele3 = (XmlElement)node;
-						onhdd = XmlParser.getAttributeBool(ele3, "mount");
+						mount = XmlParser.getAttributeBool(ele3, "mount");
 						s = XmlParser.getAttribute(ele3, "vendor");
-						// A non-empty vendor or product sets cdid, so saveXmlSetting writes both
-						// IDs back. Without it the built-in IDs are used and never saved.
+						// A non-empty vendor or product sets customCdId, so saveXmlSetting writes
+						// both IDs back. Without it the built-in IDs are used and never saved.
 						if ((s!=null)&&(s!="")) {
-							cdid = true;
+							customCdId = true;
 							vendorID = s;
 						}
 						s = XmlParser.getAttribute(ele3, "product");
 						if ((s!=null)&&(s!="")) {
-							cdid = true;
+							customCdId = true;
 							productID = s;
 						}
 						radioCdRomDrive.IsChecked = XmlParser.getAttributeBool(ele3, "assigndevice");
 						radioCdRomFile.IsChecked = !(radioCdRomDrive.IsChecked==true);
 						cdRomFile.Text = ele3.InnerText;
-						if (onhdd) {
+						if (mount) {
 							if ((radioCdRomFile.IsChecked==true) && NativeMethods.sl9821_setCdRom(1, cdRomFile.Text))
 								cCdRom.ToolTip = cdRomFile.Text;
 						}
@@ -283,11 +283,11 @@ namespace SL9821
 					// C# starts from empty.
 					foreach (XmlNode node2 in ele2.SelectNodes("fdext")) {
 						if (node2.GetType().Equals(typeof(XmlElement))){
-							if (alist==null)
-								alist = new ArrayList();
+							if (customExtList==null)
+								customExtList = new ArrayList();
 							// The element itself is kept so saveXmlSetting can write the same
 							// name, title and extension back.
-							alist.Add(node2);
+							customExtList.Add(node2);
 							ele3=(XmlElement)node2;
 							customFdExt += XmlParser.getAttribute(ele3, "title");
 							s	  = XmlParser.getAttribute(ele3, "extension");
@@ -296,9 +296,9 @@ namespace SL9821
 					}
 					foreach (XmlNode node2 in ele2.SelectNodes("cdext")) {
 						if (node2.GetType().Equals(typeof(XmlElement))){
-							if (alist==null)
-								alist = new ArrayList();
-							alist.Add(node2);
+							if (customExtList==null)
+								customExtList = new ArrayList();
+							customExtList.Add(node2);
 							ele3=(XmlElement)node2;
 							customCdExt += XmlParser.getAttribute(ele3, "title");
 							s	  = XmlParser.getAttribute(ele3, "extension");
@@ -452,12 +452,12 @@ namespace SL9821
 			clock = limitValue(1, 500, clock);
 			dsp = limitValue(0, dispScale.Items.Count - 1, dsp);
 
-			dispFit400.IsChecked = t;
+			dispFit400.IsChecked = fit400;
 			// The native flag is the inverse of the check box, as in dispFit400_Checked.
-			NativeMethods.sl9821_setFit400line(!t);
+			NativeMethods.sl9821_setFit400line(!fit400);
 
-			autoFit.IsChecked = onhdd2;
-			NativeMethods.sl9821_setAutoFit(onhdd2);
+			autoFit.IsChecked = autoResize;
+			NativeMethods.sl9821_setAutoFit(autoResize);
 
 			cpuType.SelectedIndex = limitValue(0, cpuType.Items.Count - 1, cputype);
 
@@ -550,7 +550,7 @@ namespace SL9821
 				ele2 = doc.CreateElement("cdrom");
 				// IDs are written only when they came from the file, so the built-in ones are
 				// never persisted.
-				if (cdid) {
+				if (customCdId) {
 					ele2.SetAttribute("vendor", vendorID);
 					ele2.SetAttribute("product", productID);
 				}
@@ -559,8 +559,8 @@ namespace SL9821
 				ele2.SetAttribute("driveindex",		selCdRomDrive.SelectedIndex.ToString());
 				ele2.InnerText = cdRomFile.Text;
 				ele.AppendChild(ele2);
-				if (alist!=null) {
-					foreach (object o in alist){
+				if (customExtList!=null) {
+					foreach (object o in customExtList){
 						if (o.GetType().Equals(typeof(XmlElement))){
 							ele2 = doc.CreateElement(((XmlElement)o).Name);
 							ele2.SetAttribute("title",	((XmlElement)o).GetAttribute("title"));
@@ -1435,11 +1435,11 @@ namespace SL9821
 				fs.Flush();
 				fs.Close();
 			}
-			catch (Exception hogehoge) {
+			catch (Exception ex) {
 				// The exception type picks the message: no access, bad path, missing directory, or
 				// else a general error. A size that is not a number also ends up here.
 				string str;
-				Type t = hogehoge.GetType();
+				Type t = ex.GetType();
 				if (t.Equals(typeof(UnauthorizedAccessException)))
 					str = Properties.Resources.strErrHddWrite;
 				else if (t.Equals(typeof(ArgumentException)))
@@ -1702,7 +1702,7 @@ namespace SL9821
 			}
 		}
 
-		delegate void updateLcokImageVisibilityInvoke(int status);
+		delegate void updateLockImageVisibilityInvoke(int status);
 		private void updateLockImageVisibility(int status) {
 			// These helpers are reached from the emulator thread through WindowEvent. Off the UI
 			// thread the call is marshalled with Invoke, which blocks until the UI thread runs it.
@@ -1714,7 +1714,7 @@ namespace SL9821
 				// No Invoke once closing has begun. The UI thread may then be inside
 				// Window_Closing, and the emulator thread would wait on it.
 				if (!bClosing) {
-                    this.Dispatcher.Invoke(new updateLcokImageVisibilityInvoke(updateLockImageVisibility), status);
+                    this.Dispatcher.Invoke(new updateLockImageVisibilityInvoke(updateLockImageVisibility), status);
 				}
 			}
 		}
