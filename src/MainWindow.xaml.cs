@@ -368,8 +368,7 @@ namespace SL9821
 				node = ele.SelectSingleNode("serial");
 				if ((node != null) && (node.GetType().Equals(typeof(XmlElement)))){
 					ele2 = (XmlElement)node;
-					int radioValue = XmlParser.getAttributeInt(ele2, "mode", 0);
-					switch (radioValue) {
+					switch (XmlParser.getAttributeInt(ele2, "mode", 0)) {
 					case 0:
 						rbComMode1.IsChecked = true;
 						break;
@@ -449,7 +448,7 @@ namespace SL9821
 			// Sent even when nothing was loaded; the native side then gets left/top -1000 and
 			// right/bottom 0.
 			NativeMethods.sl9821_setWindowRect(rectWindow);
-			clock = limitValue(1, 500, clock);
+			clock = limitValue(1, maxCpuClock, clock);
 			dsp = limitValue(0, dispScale.Items.Count - 1, dsp);
 
 			dispFit400.IsChecked = fit400;
@@ -1172,8 +1171,7 @@ namespace SL9821
 			Label lab = (drive==0) ? diskSize1 : diskSize2;
 			if (NativeMethods.sl9821_setHdd(drive, path)>0) {
 				int index = combo.Items.IndexOf(path);
-				int size  = NativeMethods.sl9821_getHddSize(drive);
-				lab.Content = size.ToString()+"MBytes";
+				lab.Content = NativeMethods.sl9821_getHddSize(drive).ToString()+"MBytes";
 				if (index<0) {
 					if (combo.Items.Count>5)
 						combo.Items.RemoveAt(5);
@@ -1194,7 +1192,7 @@ namespace SL9821
 			FileInfo fi;
 			string str;
 			bool ret=false;
-			int i,size;
+			int i;
 			ComboBox combo = (drive==0) ? hddPath1 : hddPath2;
 			Label lab = (drive==0) ? diskSize1 : diskSize2;
 			if ((file==null)||file.Equals("")) {
@@ -1246,9 +1244,7 @@ namespace SL9821
 						if (combo.Items.Count>5)
 							combo.Items.RemoveAt(5);
 						combo.Text = file;
-						size = NativeMethods.sl9821_getHddSize(drive);
-						str  = size.ToString()+"MBytes";
-						lab.Content = str;
+						lab.Content = NativeMethods.sl9821_getHddSize(drive).ToString()+"MBytes";
 
 					}
 				}
@@ -1381,14 +1377,14 @@ namespace SL9821
 				fs.WriteByte((byte)'D');
 				fs.WriteByte((byte)'I');
 				fs.WriteByte((byte)'M');// ID
-				fs.WriteByte((byte)0);
-				fs.WriteByte((byte)0);
+				fs.WriteByte(0);
+				fs.WriteByte(0);
 				fs.WriteByte((byte)(size&0xff));
 				fs.WriteByte((byte)((size>> 8)&0xff));
 				fs.WriteByte((byte)((size>>16)&0xff));
 				fs.WriteByte((byte)((size>>24)&0xff));
-				fs.WriteByte((byte)0);
-				fs.WriteByte((byte)0);
+				fs.WriteByte(0);
+				fs.WriteByte(0);
 				fs.WriteByte((byte)(ss&0xff));
 				fs.WriteByte((byte)((ss>> 8)&0xff));
 				fs.WriteByte((byte)((ss>>16)&0xff));
@@ -1431,7 +1427,7 @@ namespace SL9821
 				// FileMode.Create truncates an existing file, so writing one byte at offset 511
 				// leaves a file of exactly 512 bytes. The gap after the timestamp reads as zeros.
 				fs.Seek(511, SeekOrigin.Begin);
-				fs.WriteByte((byte)0);
+				fs.WriteByte(0);
 				fs.Flush();
 				fs.Close();
 			}
@@ -1454,8 +1450,7 @@ namespace SL9821
 
 		private void newHddSize_TextChanged(object sender, TextChangedEventArgs e) {
 			try {
-				int i = Convert.ToInt32(newHddSize.Text);
-				newHddSize.Tag = i;
+				newHddSize.Tag = Convert.ToInt32(newHddSize.Text);
 			}
 			catch (Exception) {
 				// Non-numeric text reverts to Tag, the last valid size. The XAML value 40 sets the
@@ -1992,7 +1987,7 @@ namespace SL9821
 				updateStatClock(String.Format("{0:F3}MHz", NativeMethods.sl9821_getStatisticalClock()));
 				System.Threading.Thread.Sleep(100);
 			}
-			updateStatClock(String.Format("0MHz"));
+			updateStatClock("0MHz");
 		}
 
 		/*****************
@@ -2800,12 +2795,12 @@ namespace SL9821
 
 		private void SW2_8_MouseDown(object sender, MouseButtonEventArgs e) {
 			SWChange(sender, SW2_8_0, SW2_8_1, dipsw2_8);
-			updateDipSw(2, (short)0x80, sender.Equals(SW2_8_0));
+			updateDipSw(2, 0x80, sender.Equals(SW2_8_0));
 		}
 
 		private void SW2_8_TouchDown(object sender, TouchEventArgs e) {
 			SWChange(sender, SW2_8_0, SW2_8_1, dipsw2_8);
-			updateDipSw(2, (short)0x80, sender.Equals(SW2_8_0));
+			updateDipSw(2, 0x80, sender.Equals(SW2_8_0));
 		}
 
 		private void SW4_0_MouseDown(object sender, MouseButtonEventArgs e) {
@@ -2880,7 +2875,7 @@ namespace SL9821
 
 		private void cbUseFixBaud_Checked(object sender, RoutedEventArgs e)
 		{
-			if (((rbComMode2.IsChecked ?? false) == true) && (selCom.SelectedItem != null)) {
+			if ((rbComMode2.IsChecked == true) && (selCom.SelectedItem != null)) {
 				// -1 is sent when the fixed rate is off. Nothing is sent unless mode 2 is on and a
 				// port is selected.
 				NativeMethods.sl9821_setHostBaudrate((cbUseFixBaud.IsChecked == true) ? Convert.ToInt32(((ComboBoxItem)cbBaudrate.SelectedItem).Content) : -1);
@@ -2889,7 +2884,7 @@ namespace SL9821
 
 		private void cbBaudrate_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (((rbComMode2.IsChecked ?? false) == true) && (selCom.SelectedItem != null)) {
+			if ((rbComMode2.IsChecked == true) && (selCom.SelectedItem != null)) {
 				NativeMethods.sl9821_setHostBaudrate((cbUseFixBaud.IsChecked == true) ? Convert.ToInt32(((ComboBoxItem)cbBaudrate.SelectedItem).Content) : -1);
 			}
 		}
